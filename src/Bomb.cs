@@ -28,7 +28,7 @@ public class Bomb : SceneUnityObject
 
     private bool visible = true;
 
-    public event EmptyHandler Dropped;
+    public event Scene.EmptyHandler Dropped;
 
     protected Vector3 _wantedPos, _oldWantedPos;
     private Vector3 _wantedScale;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Bomba.Achievements;
 using UnityEngine;
 
 public class Scene
@@ -311,6 +312,16 @@ public class Scene
 
     public static void NextLevel()
     {
+        // All levels gold means all levels complete, so the finale is checked first.
+        bool firsttime = LevelSelect.AllLevelsGold && PlayerPrefs.HasKey(AllGoldKey) == false;
+        if (firsttime)
+        {
+            PlayerPrefs.SetInt(AllGoldKey, 1);
+            AchievementCenter.Completed(new GotAllGold());
+            Game.ScreenStack.Next(new Finishing());
+            return;
+        }
+
         if (LevelSelect.AllLevelsComplete)
         {
             Game.ScreenStack.Back();
@@ -328,8 +339,6 @@ public class Scene
             Game.ScreenStack.Next(new BuyNow());
             return;
         }
-
-        bool firsttime = LevelSelect.AllLevelsGold && PlayerPrefs.HasKey(AllGoldKey) == false;
 
         // Check for a lower level
         int next = LevelSelect.GetNextLevel();

@@ -69,7 +69,7 @@ public static class Sound
 
     #region Play Methods
 
-    public static void PlaySound(string name, Transform parent)
+    public static void PlaySound(string name, Transform parent = null)
     {
         if (SoundEnabled)
         {
