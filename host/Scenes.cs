@@ -24,10 +24,10 @@ public static class Scenes
 
         Register("Prefabs/LevelIcon", LevelIcon());
         Register("Prefabs/Misc/FakeShadow", Shape("FakeShadow", null, 4, 1.6f, 0.5f));
-        Register("Prefabs/Count", Shape("Count", null, 0, 6, -3));
-        GameObject popup = Make("Popup", null, 0, 7, -3);
-        Shape("Icon", popup, -1, 7, -3);
-        Make("Title", popup, 0, 7, -3).AddComponent<TextMesh>();
+        Register("Prefabs/Count", Shape("Count", null, 0, 4, -3));
+        GameObject popup = Make("Popup", null, 0, 5.8f, -3);
+        Shape("Icon", popup, -1, 5.8f, -3);
+        Make("Title", popup, 0, 5.8f, -3).AddComponent<TextMesh>();
         Register("Prefabs/Popup", popup);
         foreach (string sound in SoundNames)
             Register("Prefabs/Sounds/" + sound, Make(sound, null, 0, 0, 0)).AddComponent<AudioSource>();

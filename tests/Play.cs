@@ -15,9 +15,17 @@ static class Play
 {
     private static StringWriter _output;
 
-    public static void Start(RuntimePlatform platform = RuntimePlatform.IPhonePlayer, bool levelTest = false)
+    public static void Start(RuntimePlatform platform = RuntimePlatform.IPhonePlayer, bool levelTest = false, int wait = 1000)
     {
         PlayerPrefs.DeleteAll();
+        Restart(platform, levelTest, wait);
+    }
+
+    /// <summary>
+    /// Starts the program again on the same device: what PlayerPrefs keeps stays.
+    /// </summary>
+    public static void Restart(RuntimePlatform platform = RuntimePlatform.IPhonePlayer, bool levelTest = false, int wait = 1000)
+    {
         GameCenterManager.SignOut();
         // A new run of the program starts with the game's static state fresh.
         SetStatic(typeof(AchievementCenter), "_popup", null);
@@ -32,7 +40,7 @@ static class Play
 
         Console.SetOut(_output = new StringWriter());
         Host.Start(platform, levelTest);
-        Run("wait 1000");
+        Run("wait " + wait);
     }
 
     public static void Run(params string[] lines)
@@ -66,6 +74,38 @@ static class Play
         Run("click NewGame", "click LevelIcon(Clone) " + level);
         while (Top is Tute)
             Run("key Escape");
+    }
+
+    /// <summary>
+    /// Where the object shows on screen, as the "X Y" of a press or drag.
+    /// </summary>
+    public static string At(GameObject go)
+    {
+        Vector3 p = Host.ScreenPosition(go);
+        return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
+    }
+
+    /// <summary>
+    /// The ball rests on the power zone until the level is won.
+    /// </summary>
+    public static void Win()
+    {
+        Run("hit PowerBall PowerZone", "wait 3100");
+    }
+
+    /// <summary>
+    /// Marks every level before the given one as won with that medal, every tutorial as seen, and
+    /// the rules as read.
+    /// </summary>
+    public static void SaveProgress(int upTo, AchievmentState medal)
+    {
+        PlayerPrefs.SetInt("SAVED", 1);
+        PlayerPrefs.SetInt("RULES", 1);
+        foreach (string type in new[] { "TimeBomb", "DirBomb", "ImpactBomb", "FixedBomb", "Idol", "PowerBall" })
+            PlayerPrefs.SetInt(type + "Encountered", 1);
+        for (int level = 1; level < upTo; level++)
+            PlayerPrefs.SetInt("Level" + level, (int)medal);
+        PlayerPrefs.SetInt("Level" + upTo, (int)AchievmentState.Incomplete);
     }
 
     private static void SetStatic(Type type, string field, object value)
