@@ -51,7 +51,9 @@ public static class Scenes
 
     private static void BuildMain(bool levelTest)
     {
-        Make("Main Camera", null, 0, 2.5f, -10).AddComponent<Camera>();
+        // Far back with a narrow view, so the bomb tray and the level are seen with little
+        // perspective.
+        Make("Main Camera", null, 0, 2.5f, -30).AddComponent<Camera>().fieldOfView = 25;
         Game game = Make("Game", null, 0, 0, 0).AddComponent<Game>();
         game.LevelTestMode = levelTest;
         game.FullVersionUrl = StoreAddress;

@@ -86,6 +86,17 @@ static class Play
     }
 
     /// <summary>
+    /// Picks the named bomb from the tray and drags it until it sits at the world point.
+    /// </summary>
+    public static void Place(string bomb, float x, float y)
+    {
+        // A bomb picked from the tray is held 1.5 units above the finger.
+        Vector3 s = Camera.mainCamera.WorldToScreenPoint(new Vector3(x, y - 1.5f, 0));
+        Run("press " + At(GameObject.Find(bomb)),
+            string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1}", s.x, s.y), "wait 600", "release");
+    }
+
+    /// <summary>
     /// The ball rests on the power zone until the level is won.
     /// </summary>
     public static void Win()
