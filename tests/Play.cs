@@ -32,10 +32,13 @@ static class Play
         SetStatic(typeof(AchievementCenter), "_queued", null);
         SetStatic(typeof(AchievementCenter), "_firstUpdate", true);
         typeof(Scene).GetProperty("Level").SetValue(null, 0);
-        foreach (FieldInfo field in typeof(Scene).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+        foreach (Type type in new[] { typeof(Scene), typeof(GameCenterManager) })
         {
-            if (typeof(Delegate).IsAssignableFrom(field.FieldType))
-                field.SetValue(null, null);
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    field.SetValue(null, null);
+            }
         }
 
         Console.SetOut(_output = new StringWriter());
