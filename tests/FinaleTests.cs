@@ -6,7 +6,6 @@ public class FinaleTests
     [Fact]
     public void AllGoldShowsTheFinaleOnceThenTheMainMenu()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(9, AchievmentState.Gold);
         Play.Restart();
         Play.Level(9);

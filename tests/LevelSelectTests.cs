@@ -66,7 +66,6 @@ public class LevelSelectTests
         Assert.Equal(AchievmentState.Silver, LevelIcon.CalcState(3));
         Assert.Equal(AchievmentState.Bronze, LevelIcon.CalcState(4));
 
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(1, AchievmentState.Gold);
         Play.Restart();
         Play.Level(1);
@@ -74,7 +73,8 @@ public class LevelSelectTests
         Assert.Equal(AchievmentState.Gold, LevelSelect.State(1));
 
         // Reopening the same level keeps counting its attempts.
-        Play.Run("click Menu", "click LevelSelect", "click LevelIcon(Clone) 1", "click Retry", "click Retry");
+        Play.Replay(1);
+        Play.Run("click Retry", "click Retry");
         Assert.Equal(4, Scene.Attempts);
         Play.Win();
         Assert.Equal(AchievmentState.Gold, LevelSelect.State(1));
@@ -83,7 +83,6 @@ public class LevelSelectTests
     [Fact]
     public void WinningOpensOnlyALockedNextLevel()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(1, AchievmentState.Gold);
         Play.Restart();
         Play.Level(1);
@@ -91,7 +90,7 @@ public class LevelSelectTests
         Assert.Equal(AchievmentState.Incomplete, LevelSelect.State(2));
 
         PlayerPrefs.SetInt("Level2", (int)AchievmentState.Silver);
-        Play.Run("click Menu", "click LevelSelect", "click LevelIcon(Clone) 1");
+        Play.Replay(1);
         Play.Win();
         Assert.Equal(AchievmentState.Silver, LevelSelect.State(2));
     }
@@ -99,7 +98,6 @@ public class LevelSelectTests
     [Fact]
     public void StatesAreKeptAndTheFirstLockedLevelOpensWhenNoneIsOpen()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(3, AchievmentState.Silver);
         PlayerPrefs.SetInt("Level3", (int)AchievmentState.Bronze);
         Play.Restart();

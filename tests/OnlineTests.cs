@@ -49,7 +49,6 @@ public class OnlineTests
     [Fact]
     public void TempleAchievementKeysCarryTheBlock()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(9, AchievmentState.Gold);
         Play.Restart();
         Play.Level(9);
@@ -83,7 +82,6 @@ public class OnlineTests
     [Fact]
     public void TheMainMenuCornerAndTheBottomOfBuyNowOpenTheStore()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(9, AchievmentState.Silver);
         Play.Restart();
         Play.Run("press 780 20", "release");

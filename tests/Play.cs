@@ -108,11 +108,12 @@ static class Play
     }
 
     /// <summary>
-    /// Marks every level before the given one as won with that medal, every tutorial as seen, and
-    /// the rules as read.
+    /// A device on which every level before the given one was won with that medal, every tutorial
+    /// was seen, and the rules were read.
     /// </summary>
     public static void SaveProgress(int upTo, AchievmentState medal)
     {
+        PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("SAVED", 1);
         PlayerPrefs.SetInt("RULES", 1);
         foreach (string type in new[] { "TimeBomb", "DirBomb", "ImpactBomb", "FixedBomb", "Idol", "PowerBall" })
@@ -120,6 +121,14 @@ static class Play
         for (int level = 1; level < upTo; level++)
             PlayerPrefs.SetInt("Level" + level, (int)medal);
         PlayerPrefs.SetInt("Level" + upTo, (int)AchievmentState.Incomplete);
+    }
+
+    /// <summary>
+    /// Leaves the level through the in-game menu and opens the given one.
+    /// </summary>
+    public static void Replay(int level)
+    {
+        Run("click Menu", "click LevelSelect", "click LevelIcon(Clone) " + level);
     }
 
     private static void SetStatic(Type type, string field, object value)

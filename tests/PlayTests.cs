@@ -153,7 +153,6 @@ public class PlayTests
     [Fact]
     public void IdolsEarnFreeFallFreeSpiritedAndWinningSpirit()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(2, AchievmentState.Gold);
         PlayerPrefs.SetInt("IdolBreaks", 49);
         Play.Restart();
@@ -256,12 +255,13 @@ public class PlayTests
     [Fact]
     public void BombPositionsComeBackOnlyOnAReloadOfTheSameLevel()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(2, AchievmentState.Gold);
         Play.Restart();
         Play.Level(1);
         Play.Place("Bomb", -3, 6.5f);
-        Play.Run("click Detonate", "click Menu", "click LevelSelect", "click LevelIcon(Clone) 2", "click Retry");
+        Play.Run("click Detonate");
+        Play.Replay(2);
+        Play.Run("click Retry");
         Assert.Equal(2, Scene.Level);
         Assert.Equal(0, Scene.BombsPlaced);
         Assert.False(Scene.Bombs[0].IsPlaced);
@@ -270,16 +270,15 @@ public class PlayTests
     [Fact]
     public void AttemptsCountEachLoadOfTheSameLevelAndStartAgainOnAnother()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(2, AchievmentState.Gold);
         Play.Restart();
         Play.Level(1);
         Assert.Equal(1, Scene.Attempts);
         Play.Run("click Retry");
         Assert.Equal(2, Scene.Attempts);
-        Play.Run("click Menu", "click LevelSelect", "click LevelIcon(Clone) 1");
+        Play.Replay(1);
         Assert.Equal(3, Scene.Attempts);
-        Play.Run("click Menu", "click LevelSelect", "click LevelIcon(Clone) 2");
+        Play.Replay(2);
         Assert.Equal(1, Scene.Attempts);
         Play.Win();
         Play.Run("click Next");
@@ -320,7 +319,6 @@ public class PlayTests
     [Fact]
     public void NextAfterTheLastLevelOrWithEveryLevelCompleteShowsBuyNow()
     {
-        PlayerPrefs.DeleteAll();
         Play.SaveProgress(9, AchievmentState.Silver);
         Play.Restart();
         Play.Level(9);
