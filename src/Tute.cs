@@ -36,7 +36,6 @@ class Tute : SceneUnityObject, IScreen
 
     private void TouchDown(UnityObject unityObj, EventArgs args)
     {
-        Sound.PlaySound("Button");
         Game.ScreenStack.Back();
     }
 

@@ -77,19 +77,18 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         /// <summary>
-        /// Unity's fixed time step, over which a force acts.
+        /// Unity's fixed time step, over which a force acts on a body of mass 1.
         /// </summary>
         private const float Step = 0.02f;
 
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
-        public float mass = 1;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (!isKinematic)
-                velocity += force * (Step / mass);
+                velocity += force * Step;
         }
 
         /// <summary>
