@@ -166,12 +166,7 @@ public static class Host
     /// </summary>
     private static void Look()
     {
-        var screens = (IEnumerable)typeof(ScreenStack).GetField("_screens", BindingFlags.Instance | BindingFlags.NonPublic)
-                                                       .GetValue(Game.ScreenStack);
-        var names = new List<string>();
-        foreach (object screen in screens)
-            names.Add(screen.GetType().Name);
-        Console.WriteLine("screens: " + string.Join(" ", names));
+        Console.WriteLine("screens: " + string.Join(" ", ScreenNames()));
 
         foreach (GameObject go in Object.FindObjectsOfType(typeof(GameObject)))
         {
@@ -183,6 +178,19 @@ public static class Host
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1:F0} {2:F0}{3}", go.name, p.x, p.y,
                                             text != null ? " \"" + text.text + "\"" : ""));
         }
+    }
+
+    /// <summary>
+    /// The type names of the screen stack, top first.
+    /// </summary>
+    public static List<string> ScreenNames()
+    {
+        var screens = (IEnumerable)typeof(ScreenStack).GetField("_screens", BindingFlags.Instance | BindingFlags.NonPublic)
+                                                       .GetValue(Game.ScreenStack);
+        var names = new List<string>();
+        foreach (object screen in screens)
+            names.Add(screen.GetType().Name);
+        return names;
     }
 
     private static float Number(string word)

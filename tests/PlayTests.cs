@@ -338,14 +338,6 @@ public class PlayTests
 
     private static string[] TopScreens(int count)
     {
-        var names = new System.Collections.Generic.List<string>();
-        foreach (IScreen screen in (System.Collections.IEnumerable)typeof(ScreenStack)
-                     .GetField("_screens", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                     .GetValue(Game.ScreenStack))
-        {
-            if (names.Count < count)
-                names.Add(screen.GetType().Name);
-        }
-        return names.ToArray();
+        return Host.ScreenNames().GetRange(0, count).ToArray();
     }
 }
