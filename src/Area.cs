@@ -19,10 +19,7 @@ class Area : SceneUnityObject
     private static Material _waterfall;
     private readonly UnityObjectList<Cloud> _clouds;
     private readonly UnityObjectList<GodRay> _godRays;
-    /// <summary>
-    /// Static and replaced by each new Area, so only the most recently built area's flames update.
-    /// </summary>
-    private static UnityObjectList<Flame> _flames;
+    private readonly UnityObjectList<Flame> _flames;
     private Material _lighting;
 
     private float _alpha;

@@ -124,7 +124,7 @@ public class Controls
         screenPos.z = 1.0f;
         // Blocks placement only in the bottom-left corner, where y and x are both within the
         // button band.
-        if (screenPos.y > MainButtonWidth || screenPos.x > (1.0f - MainButtonWidth))
+        if (screenPos.y > MainButtonWidth || screenPos.x > MainButtonWidth)
             _scene.AttemptAddBomb(worldPos);
     }
 }

@@ -102,8 +102,8 @@ class Finishing : IScreen
         _bombaTitle.transform.localScale = Vector3.one * newSize;
 
         // The Complete message starts growing 1000 time units after the title; before that its
-        // scale is negative.
-        newSize = Mathf.Min((_timer - CompleteMsgDelay)*MsgGrowSpeed, 1.0f);
+        // scale is zero.
+        newSize = Mathf.Clamp01((_timer - CompleteMsgDelay)*MsgGrowSpeed);
         _complete.transform.localScale = Vector3.one * newSize;
 
         // rotate idols

@@ -9,9 +9,7 @@ public class FixedBomb : Bomb
         // player placement.
         IsPlaced = true;
         Scene.Detonated += LocalBang;
-        // The lambda is a different delegate from Unsubscribe, so `-= Unsubscribe` does not remove
-        // it.
-        Scene.LevelUnloaded += () => Unsubscribe();
+        Scene.LevelUnloaded += Unsubscribe;
     }
 
     private void LocalBang()

@@ -55,8 +55,6 @@ class Loading : IScreen
         }
         else if (_precached)
         {
-            // The timer is also advanced above, so this pause grows twice as fast.
-            _timer += dt;
             if (_timer > 200)
             {
                 GameObject loadingRoot = GameObject.Find("LoadingRoot");

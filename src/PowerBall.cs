@@ -15,7 +15,7 @@ public class PowerBall : SceneUnityObject
         OnDisable += Disable;
 
         // initially freeze the Power Ball in place
-        DynamicToggle(false);
+        DynamicToggle(true);
 
         // store a reference to the game object for the power ball's core
         _core = _gameObject.transform.GetChild(0).gameObject;

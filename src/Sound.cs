@@ -39,11 +39,9 @@ public static class Sound
     public static bool MusicEnabled
     {
         get { return PlayerPrefs.GetInt(MusicKey) == 1; }
-        // Ignores the value it is given and flips the stored flag, so setting it to true when it
-        // is already true turns music off.
         set
         {
-            PlayerPrefs.SetInt(MusicKey, MusicEnabled ? 0 : 1);
+            PlayerPrefs.SetInt(MusicKey, value ? 1 : 0);
             if (_music != null)
             {
                 if (MusicEnabled)
@@ -61,8 +59,7 @@ public static class Sound
     public static bool SoundEnabled
     {
         get { return PlayerPrefs.GetInt(SoundKey) == 1; }
-        // Like MusicEnabled, setting this flips the stored flag whatever value is assigned.
-        set { PlayerPrefs.SetInt(SoundKey, SoundEnabled ? 0 : 1); }
+        set { PlayerPrefs.SetInt(SoundKey, value ? 1 : 0); }
     }
 
     #endregion

@@ -17,6 +17,7 @@ public class FinaleTests
         Assert.Contains("play FinishMusic", said);
         Assert.Contains("play Fireworks", said);
         Assert.True(PlayerPrefs.HasKey("GotAllGold_Lite"));
+        Assert.Equal(0, GameObject.Find("Complete(Clone)").transform.localScale.x);
         Transform title = GameObject.Find("BombaTitle(Clone)").transform;
         float size = title.localScale.x;
 

@@ -22,7 +22,7 @@ public class PlayTests
     {
         Play.Start();
         Play.Level(1);
-        Assert.False(Scene.PowerBall.Free || Body("PowerBall").isKinematic);
+        Assert.True(!Scene.PowerBall.Free && Body("PowerBall").isKinematic);
         GameObject go = GameObject.Find("Bomb");
         Bomb bomb = Scene.Bombs[0];
 
@@ -239,10 +239,10 @@ public class PlayTests
         Assert.Equal(5, Scene.TotalBombs);
         Assert.Equal(4, Scene.TotalOwnedBombs);
 
-        // A tap in the buttons' corner places nothing; elsewhere it fills the leftmost slot.
+        // A tap in the buttons' corner places nothing; elsewhere, even beside it, it fills the leftmost slot.
         Controls.AttemptSetBomb(new Vector3(50, 50, 0));
         Assert.Equal(0, Scene.BombsPlaced);
-        Controls.AttemptSetBomb(new Vector3(400, 300, 0));
+        Controls.AttemptSetBomb(new Vector3(400, 50, 0));
         Controls.AttemptSetBomb(new Vector3(500, 300, 0));
         Assert.True(bombs[0].IsPlaced && bombs[1].IsPlaced && !bombs[2].IsPlaced);
 

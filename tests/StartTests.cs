@@ -68,6 +68,9 @@ public class StartTests
         Play.Run("click Music");
         Assert.True(Sound.MusicEnabled);
         Assert.Contains("play MainMusic", Play.Said());
+        Sound.SoundEnabled = true;
+        Sound.MusicEnabled = true;
+        Assert.True(Sound.SoundEnabled && Sound.MusicEnabled);
 
         Play.Run("click Credits");
         Assert.IsType<Credits>(Play.Top);

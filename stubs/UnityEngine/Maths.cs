@@ -179,6 +179,7 @@ namespace UnityEngine
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
+        public static float Clamp01(float f) { return Math.Max(0, Math.Min(1, f)); }
         public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 
         public static float Lerp(float from, float to, float t)

@@ -1,7 +1,7 @@
 namespace Bomba.Achievements
 {
     /// <summary>
-    /// One per temple; the level comes from the block current when the title or key is read.
+    /// One per temple; the level comes from the block current when the achievement is made.
     /// </summary>
     class AreaComplete : Achievement
     {
@@ -17,6 +17,11 @@ namespace Bomba.Achievements
                                                      "Eight",
                                                      "Nine"
                                                  };
+
+        /// <summary>
+        /// The block current when the achievement is made, so a queued popup keeps its temple.
+        /// </summary>
+        private readonly int _block = LevelSelect.CurrentBlock;
 
         public AreaComplete()
         {
@@ -35,8 +40,7 @@ namespace Bomba.Achievements
 
         public override int WhichLevel
         {
-            // Read live, so the key depends on the block selected at the moment Completed runs.
-            get { return LevelSelect.CurrentBlock; }
+            get { return _block; }
         }
     }
 }

@@ -1,7 +1,7 @@
 namespace Bomba.Achievements
 {
     /// <summary>
-    /// Gold award per temple; the level comes from the block current when read.
+    /// Gold award per temple; the level comes from the block current when it is made.
     /// </summary>
     class TempleGold : Achievement
     {
@@ -17,6 +17,11 @@ namespace Bomba.Achievements
                                                      "Eight",
                                                      "Nine"
                                                  };
+
+        /// <summary>
+        /// The block current when the achievement is made, so a queued popup keeps its temple.
+        /// </summary>
+        private readonly int _block = LevelSelect.CurrentBlock;
 
         public TempleGold()
         {
@@ -35,8 +40,7 @@ namespace Bomba.Achievements
 
         public override int WhichLevel
         {
-            // Read live, so the key depends on the block selected when Completed runs.
-            get { return LevelSelect.CurrentBlock; }
+            get { return _block; }
         }
     }
 }
