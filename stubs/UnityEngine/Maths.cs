@@ -184,7 +184,7 @@ namespace UnityEngine
 
         public static float Lerp(float from, float to, float t)
         {
-            t = Math.Max(0, Math.Min(1, t));
+            t = Clamp01(t);
             return from + (to - from) * t;
         }
     }
