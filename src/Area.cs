@@ -45,7 +45,7 @@ class Area : SceneUnityObject
         }
 
         // aurora
-        Transform auroraTransform = _gameObject.transform.FindChild(Area.Aurora);
+        Transform auroraTransform = _gameObject.transform.FindChild(Aurora);
         if (auroraTransform != null)
         {
             // Aurora strips alternate direction: 1, -1, 1, and so on.
@@ -83,7 +83,7 @@ class Area : SceneUnityObject
         if (flamesTransform != null)
         {
             Debug.Log("found the flames base");
-            foreach (Transform child in flamesTransform.transform)
+            foreach (Transform child in flamesTransform)
                 _flames.Add(new Flame(child.gameObject));
         }
 

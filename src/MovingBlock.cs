@@ -3,13 +3,13 @@ using UnityEngine;
 class MovingBlock : SceneUnityObject
 {
     float _moveSpeed;
-    UnityEngine.Vector3 _direction;
+    Vector3 _direction;
     float _moveDist;
 
     float _phase = 1f;
     float _offset;
 
-    UnityEngine.Vector3 _original;
+    Vector3 _original;
 
     public MovingBlock(GameObject gameObject) : base(gameObject)
     {

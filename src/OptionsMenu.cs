@@ -18,11 +18,11 @@ class OptionsMenu : Menu
         _soundSpeaker = Game.Find("SoundSpeaker");
         RefreshSpeaker(_soundSpeaker, Sound.SoundEnabled);
         // Both the on and off states of a speaker are wired to the same toggle.
-        SubscribeSpeaker(_soundSpeaker, new UnityObjectComponent.UnityEventHandler(SoundToggle));
+        SubscribeSpeaker(_soundSpeaker, SoundToggle);
 
         _musicSpeaker = Game.Find("MusicSpeaker");
         RefreshSpeaker(_musicSpeaker, Sound.MusicEnabled);
-        SubscribeSpeaker(_musicSpeaker, new UnityObjectComponent.UnityEventHandler(MusicToggle));
+        SubscribeSpeaker(_musicSpeaker, MusicToggle);
 
         _splash = Game.Find("Splash");
         _blackBacking = Game.Find("BlackBacking");

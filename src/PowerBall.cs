@@ -230,7 +230,7 @@ public class PowerBall : SceneUnityObject
         // KAPOWW goes the weiner
         foreach (GameObject obj in Object.FindObjectsOfType(typeof(GameObject)))
         {
-            var rb = (obj as GameObject).rigidbody;
+            var rb = obj.rigidbody;
             if (rb == null)
             {
                 continue;

@@ -214,7 +214,7 @@ public class Scene
                 case "DirBomb": bomb = new DirBomb(t.gameObject); break;
                 case "FixedBomb": bomb = new FixedBomb(t.gameObject); break;
                 case "ImpactBomb": bomb = new ImpactBomb(t.gameObject); break;
-                default: throw new System.NotSupportedException(t.name);
+                default: throw new NotSupportedException(t.name);
             }
 
             if (bomb is FixedBomb == false)

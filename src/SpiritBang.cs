@@ -78,13 +78,13 @@ class SpiritBang : SceneUnityObject
     {
         foreach (GameObject obj in Object.FindObjectsOfType(typeof(GameObject)))
         {
-            var rb = (obj as GameObject).rigidbody;
+            var rb = obj.rigidbody;
             if (rb == null)
             {
                 continue;
             }
             // Pushes from the world origin with a radius of 20.
-            rb.AddExplosionForce(BangForce, new Vector3(0, 0, 0), BangRadius);
+            rb.AddExplosionForce(BangForce, Vector3.zero, BangRadius);
         }
     }
 

@@ -52,7 +52,7 @@ public class UnityHelper
     /// </summary>
     public static void ScaleGuiTexFull(GUITexture texture, int texWidth, int texHeight)
     {
-        float texAspect = (float)texWidth / (float)texHeight;
+        float texAspect = (float)texWidth / texHeight;
         float myHeight = Screen.height;
         float myWidth = texAspect * myHeight;
         float myX = -myWidth / 2.0f;
@@ -69,8 +69,8 @@ public class UnityHelper
     /// </summary>
     public static void ScaleGuiTex(GUITexture texture, int originalScreenWidth, int originalScreenHeight, bool reposition)
     {
-        float original = (float)originalScreenWidth / (float)originalScreenHeight;
-        float me = (float)Screen.width / (float)Screen.height;
+        float original = (float)originalScreenWidth / originalScreenHeight;
+        float me = (float)Screen.width / Screen.height;
 
         if (reposition)
         {
@@ -82,7 +82,7 @@ public class UnityHelper
 
             float originalDist = currDist - (originalScreenWidth / 2f);
 
-            float resDif = (float)Screen.height / (float)originalScreenHeight;
+            float resDif = (float)Screen.height / originalScreenHeight;
             float px = originalDist * resDif;
             float placeX = px + (Screen.width / 2f);
 
