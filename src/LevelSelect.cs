@@ -16,7 +16,7 @@ internal class LevelSelect : IScreen
     /// <summary>
     /// Shifts the 3x3 grid so its middle column sits at x = 0: columns land at -2, 0 and 2.
     /// </summary>
-    private readonly UnityEngine.Vector3 IconOffset = new UnityEngine.Vector3(-IconSpacing, 6.2f, 0);
+    private readonly Vector3 IconOffset = new Vector3(-IconSpacing, 6.2f, 0);
 
     public const int LevelsPerBlock = 9;
     public static readonly int BlockCount = 1;
@@ -48,8 +48,7 @@ internal class LevelSelect : IScreen
         _areas = new UnityObjectList<Area>();
         for (int i = 0; i < BlockCount; i++)
         {
-            var area = new Area(i);
-            _areas.Add(area);
+            _areas.Add(new Area(i));
         }
 
         _icons = new UnityObjectList<LevelIcon>();
@@ -194,7 +193,7 @@ internal class LevelSelect : IScreen
         }
 
         bool templeGold = true;
-        for (int i = CurrentBlock*9; i < CurrentBlock*9 + 9; i++)
+        for (int i = CurrentBlock*LevelsPerBlock; i < CurrentBlock*LevelsPerBlock + LevelsPerBlock; i++)
         {
             if (_icons[i].State != AchievmentState.Gold)
             {
