@@ -3,7 +3,7 @@ using UnityEngine;
 public class BackgroundImage : MonoBehaviour
 {
 
-    private const float _distance = 500;
+    private const float Distance = 500;
     public GameObject ImageBox;
 
 
@@ -49,7 +49,7 @@ public class BackgroundImage : MonoBehaviour
     {
         // The plane sits 500 units in front of the camera. x and y are fractions of the screen,
         // from 0 to 1.
-        Vector3 screenPos = new Vector3(Screen.width * x, Screen.height * y, _distance);
+        Vector3 screenPos = new Vector3(Screen.width * x, Screen.height * y, Distance);
         return camera.ScreenToWorldPoint(screenPos);
     }
 }

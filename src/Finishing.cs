@@ -114,9 +114,9 @@ class Finishing : IScreen
 
             Vector3 pos = idol.transform.position;
             // The bob height is the absolute value, so idols only rise above IdolStartPlace.y.
-            var sin = Mathf.Abs(Mathf.Sin(_timer * Speed + 90)*MoveAmount);
-            var cos = Mathf.Sin(_timer * Speed + 90) * MoveAmount * -0.09f;
-            idol.transform.position = new Vector3(pos.x + cos, IdolStartPlace.y + sin, pos.z);
+            var bob = Mathf.Abs(Mathf.Sin(_timer * Speed + 90)*MoveAmount);
+            var sway = Mathf.Sin(_timer * Speed + 90) * MoveAmount * -0.09f;
+            idol.transform.position = new Vector3(pos.x + sway, IdolStartPlace.y + bob, pos.z);
 
             pos = idol.transform.position;
             _shadows[i].transform.position = new Vector3(pos.x, 1, pos.z);
@@ -180,6 +180,6 @@ class Finishing : IScreen
         // add to the array and move on
         _fireworks[_fireworksUpto] = fireworks;
         // The index wraps 0 to 4.
-        _fireworksUpto = (_fireworksUpto += 1) % FireworksCount;
+        _fireworksUpto = (_fireworksUpto + 1) % FireworksCount;
     }
 }

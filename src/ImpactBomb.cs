@@ -46,12 +46,12 @@ public class ImpactBomb : Bomb
 
         base.Bang();
        
-        ColliderArgs ColliderArgs = args as ColliderArgs;
+        ColliderArgs colliderArgs = args as ColliderArgs;
         
-        var rbody = ColliderArgs.Collider.rigidbody;
+        var rbody = colliderArgs.Collider.rigidbody;
 
         if (rbody == null)
-            rbody = ColliderArgs.Collider.transform.parent.gameObject.rigidbody;
+            rbody = colliderArgs.Collider.transform.parent.gameObject.rigidbody;
 
         if (rbody == null)
             return;
@@ -67,7 +67,7 @@ public class ImpactBomb : Bomb
         rbody.isKinematic = false;
 
         Vector3 prevVel = rbody.velocity.normalized;        
-        Vector3 wantDir = ( ColliderArgs.Collider.transform.position - Position).normalized;      
+        Vector3 wantDir = ( colliderArgs.Collider.transform.position - Position).normalized;      
         // The push combines the direction away from the bomb with a reversal of the object's
         // current heading.
         Vector3 blastDir = (wantDir - prevVel).normalized;

@@ -71,23 +71,23 @@ abstract class Menu : IScreen
 
             Texture texture = button.guiTexture.texture;
             Texture hiliteTexture = hilite.guiTexture.texture;
-            Action hilt = () =>
+            Action showHilite = () =>
             {
                 button.guiTexture.texture = hiliteTexture;
             };
-            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnMouseDown, hilt, button);
-            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnTouchDown, hilt, button);
-            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnMouseEnter, hilt, button);
-            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnTouchEnter, hilt, button);
+            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnMouseDown, showHilite, button);
+            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnTouchDown, showHilite, button);
+            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnMouseEnter, showHilite, button);
+            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnTouchEnter, showHilite, button);
 
-            Action unh = () =>
+            Action hideHilite = () =>
             {
                 button.guiTexture.texture = texture;
             };
-            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnMouseUp, unh, button);
-            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnTouchUp, unh, button);
-            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnMouseExit, unh, button);
-            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnTouchExit, unh, button);
+            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnMouseUp, hideHilite, button);
+            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnTouchUp, hideHilite, button);
+            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnMouseExit, hideHilite, button);
+            UnityObjectComponent.SubscribeToEvent(EUnityEvent.OnTouchExit, hideHilite, button);
         }
     }
     #endregion
